@@ -71,7 +71,7 @@ public class GameController : MonoBehaviour
     /// Resets a cell to its idle face and clears its selected flag; the cell's object name must
     /// contain an underscore followed by its number, or the Split index or int.Parse throws.
     /// </summary>
-    public void SetNormalWithoutFaceButton(Transform _transform)
+    public void SetNormalWithoutFaceButton(Transform _transform, bool stopIdle = true)
     {
         _transform.GetComponent<Button_Controller>().isSelected = false;
         InActiveAllButtons(_transform);
@@ -83,7 +83,8 @@ public class GameController : MonoBehaviour
         
 		Debug.Log ("Normal Without Face");
 		// Stops the idle animation by name, which only works because InitializeGameUI started it
-		// with the string overload.
+		// with the string overload; the animation's own reverts pass false so it keeps running.
+		if (stopIdle)
 		StopCoroutine ("DisplayNormalButton");
     }
 
@@ -100,17 +101,16 @@ public class GameController : MonoBehaviour
             animationButtonList = RandomNumberGenerator.instance.GenerateRandomList(1, 80, 10);
             for (int i = 0; i < AllButtonList.Count; i++)
             {
-                // The list holds 1-based numbers but is tested against the 0-based index i, so the
-                // highlighted cell is the one just before each generated number.
-                if (lastDisplayedButtonList.Contains(i) &&
+                // The list holds 1-based numbers, so cell i shows number i + 1.
+                if (lastDisplayedButtonList.Contains(i + 1) &&
                     !AllButtonList[i].GetComponent<Button_Controller>().isSelected)
                 {
-                    SetNormalWithoutFaceButton(AllButtonList[i].transform);
+                    SetNormalWithoutFaceButton(AllButtonList[i].transform, false);
                     
 
                 }
 
-                if (animationButtonList.Contains(i) && !AllButtonList[i].GetComponent<Button_Controller>().isSelected)
+                if (animationButtonList.Contains(i + 1) && !AllButtonList[i].GetComponent<Button_Controller>().isSelected)
                 {
                     SetNormalButton(AllButtonList[i].transform);
                     
@@ -209,6 +209,7 @@ public class GameController : MonoBehaviour
     void Start()
     {
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
+        adsRemoved = PlayerPrefs.GetInt("Ads") == 1;
         // New players start with 1000 credits.
         balanceAmount = PlayerPrefs.GetInt("CreditAmount",1000);
         
@@ -519,6 +520,7 @@ public class GameController : MonoBehaviour
         Debug.Log("Random CLicked");
         selectedNumbersList = RandomNumberGenerator.instance.GenerateRandomList(1, 80, 10);
         selectedButton = 10;
+        WinTableManager.instance.SetText(selectedButton);
         for (int i = 0; i < selectedNumbersList.Count; i++)
         {
             AllButtonList[selectedNumbersList[i] - 1].GetComponent<Button_Controller>().AnimateButton();

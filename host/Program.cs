@@ -54,6 +54,9 @@ public static class Program
         }
     }
 
+    /// <summary>What a cell of the board shows: face, idle, hit, miss or selected.</summary>
+    public static string Face(GameObject cell) => faces[Enumerable.Range(0, 5).First(i => cell.transform.GetChild(i).gameObject.activeSelf)];
+
     static bool Open(GameObject button) => button.activeInHierarchy && button.GetComponent<Button>()?.interactable != false;
 
     static string Tap(string name)
@@ -81,7 +84,7 @@ public static class Program
             + (board && Open(controller.AllButtonList[0]) ? " and the cells 1-80" : ""));
         for (int row = 0; board && row < 8; row++)
             text.AppendLine(string.Join(" ", controller.AllButtonList.Skip(row * 10).Take(10).Select(cell =>
-                $"{cell.name.Split('_')[1],2}:{faces[Enumerable.Range(0, 5).First(i => cell.transform.GetChild(i).gameObject.activeSelf)],-8}")).TrimEnd());
+                $"{cell.name.Split('_')[1],2}:{Face(cell),-8}")).TrimEnd());
         return text.ToString();
     }
 }

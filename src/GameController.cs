@@ -85,7 +85,9 @@ public class GameController : MonoBehaviour
 		// Stops the idle animation by name, which only works because InitializeGameUI started it
 		// with the string overload; the animation's own reverts pass false so it keeps running.
 		if (stopIdle)
-		StopCoroutine ("DisplayNormalButton");
+		{
+			StopCoroutine ("DisplayNormalButton");
+		}
     }
 
 	/// <summary>

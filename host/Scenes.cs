@@ -48,13 +48,18 @@ public static class Scenes
 
     public static void Loading()
     {
-        taps.Clear(); fields.Clear(); screens.Clear();
+        Clear();
         Make("Loading").AddComponent<LoadingManager>();
+    }
+
+    static void Clear()
+    {
+        taps.Clear(); fields.Clear(); screens.Clear();
     }
 
     public static void Keno()
     {
-        taps.Clear(); fields.Clear(); screens.Clear();
+        Clear();
         // Managers first, in an order that keeps UIManager's Go handlers before GameController's
         // and SettingManager's Start before GameController's.
         var sound = Make("SoundManager").AddComponent<SoundManager>();

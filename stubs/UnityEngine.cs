@@ -174,8 +174,8 @@ namespace UnityEngine
         /// <summary>Builds a level's objects, by index, as the editor's scene files would hold them.</summary>
         public static Action[] levels;
 
-        public static double time => frame / 60.0;
-        public static IEnumerable<GameObject> Objects => objects.Where(o => !o.destroyed);
+        internal static double time => frame / 60.0;
+        public static IEnumerable<GameObject> Objects => objects;
 
         public static void LoadLevel(int level)
         {
@@ -196,7 +196,7 @@ namespace UnityEngine
             foreach (var b in o.components.OfType<MonoBehaviour>().ToList())
             {
                 bool active = o.activeInHierarchy;
-                if (active == b.enabledNow || b.destroyed) continue;
+                if (active == b.enabledNow) continue;
                 b.enabledNow = active;
                 if (active && !b.awoken) { b.awoken = true; Call(b, "Awake"); }
                 Call(b, active ? "OnEnable" : "OnDisable");
@@ -220,11 +220,11 @@ namespace UnityEngine
             var behaviours = Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
             foreach (var b in behaviours)
             {
-                if (b.started || !b.enabledNow || b.destroyed) continue;
+                if (b.started || !b.enabledNow) continue;
                 b.started = true;
                 if (Call(b, "Start") is IEnumerator routine) b.StartCoroutine(routine);
             }
-            foreach (var b in behaviours.Where(b => b.enabledNow && !b.destroyed)) Call(b, "Update");
+            foreach (var b in behaviours.Where(b => b.enabledNow)) Call(b, "Update");
             foreach (var t in timers.Where(t => t.due <= time + 1e-9).OrderBy(t => t.due).ToList())
             {
                 if (!timers.Contains(t)) continue;

@@ -110,9 +110,10 @@ public class SpinWheel: MonoBehaviour {
 			
 			if(!flag){
 			
-			// After the snap target is set, each frame nudges half a degree toward it, so the
-			// wheel rocks around the boundary rather than resting exactly on it.
-			if(transform.rotation.eulerAngles.z<= tempZ)
+			// After the snap target is set, each frame nudges half a degree toward it by the shorter
+			// way round (0 is reached from 359 too), so the wheel rocks around the boundary rather
+			// than resting exactly on it.
+			if(Mathf.DeltaAngle(tempZ, transform.rotation.eulerAngles.z) <= 0)
 			{
 				transform.Rotate(0,0,0.5f);
 			}
@@ -120,7 +121,7 @@ public class SpinWheel: MonoBehaviour {
 			
 			if(!flag){
 			
-			if(transform.rotation.eulerAngles.z> tempZ)
+			if(Mathf.DeltaAngle(tempZ, transform.rotation.eulerAngles.z) > 0)
 			{
 				transform.Rotate(0,0,-0.5f);
 			}		

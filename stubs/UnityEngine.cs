@@ -267,6 +267,16 @@ namespace UnityEngine
         public static void Log(object message) => Console.Error.WriteLine(message);
     }
 
+    public static class Mathf
+    {
+        /// <summary>The shortest turn from current to target, -180 to 180 degrees.</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = ((target - current) % 360f + 360f) % 360f;
+            return d > 180f ? d - 360f : d;
+        }
+    }
+
     public static class Random
     {
         static readonly System.Random random = new System.Random();

@@ -301,6 +301,14 @@ public class GameTests : IDisposable
                 Engine.Frame();
                 Assert.Equal(prizes[segment], wheel.WinningAmount);
             }
+        // Settling in the first segment rests on 0 degrees, not turning on backwards past it.
+        wheel.CancelInvoke("DisplayPanel");
+        wheel.BtnClicked();
+        wheel.Speed = 0.001f;
+        wheel.transform.rotation.eulerAngles = new Vector3(0, 0, 15.3f);
+        Run("wait 4.9");
+        float z = wheel.transform.rotation.eulerAngles.z;
+        Assert.True(z < 0.5f || z > 359.5f, "rests at " + z);
     }
 
     [Fact]

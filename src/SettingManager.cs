@@ -71,8 +71,8 @@ public class SettingManager : MonoBehaviour
 
     void DisplayTimeRemaining()
     {
-        // Whole minutes since the last spin; label shows 60 minus that, e.g. 25 minutes gives
-        // "00.35".
+        // Whole minutes since the last spin; label shows 60 minus that in two digits, e.g. 25
+        // minutes gives "00.35" and 55 gives "00.05".
         int minutes = (int)(System.DateTime.UtcNow - System.DateTime.Parse(PlayerPrefs.GetString("LastLogin"))).TotalMinutes;
        
         Debug.Log("Remaining Minutes : "+(60- minutes));
@@ -82,7 +82,7 @@ public class SettingManager : MonoBehaviour
         }
         else
         {
-            timeText.text = "00." + (60 - minutes);
+            timeText.text = "00." + (60 - minutes).ToString("00");
         }
     }
 

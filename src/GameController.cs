@@ -99,7 +99,6 @@ public class GameController : MonoBehaviour
 		yield return new WaitForEndOfFrame();
         while (true)
         {
-            animationButtonList = new List<int>();
             animationButtonList = RandomNumberGenerator.instance.GenerateRandomList(1, 80, 10);
             for (int i = 0; i < AllButtonList.Count; i++)
             {
@@ -118,7 +117,6 @@ public class GameController : MonoBehaviour
                     
                 }
             }
-            lastDisplayedButtonList = new List<int>();
             // Keeps this batch so the next pass can revert exactly these cells.
             lastDisplayedButtonList = animationButtonList;
 
@@ -327,7 +325,6 @@ public class GameController : MonoBehaviour
         SetBalanceAmount(balanceAmount);
 
 
-        generatedRandomsList = new List<int>();
         generatedRandomsList = RandomNumberGenerator.instance.GenerateRandomList(1, 80, 15);
 
 

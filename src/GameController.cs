@@ -517,8 +517,8 @@ public class GameController : MonoBehaviour
             SetNormalWithoutFaceButton(AllButtonList[i].transform);
         }
         Debug.Log("Random CLicked");
-        selectedNumbersList = RandomNumberGenerator.instance.GenerateRandomList(1, 80, 10);
-        selectedButton = 10;
+        selectedNumbersList = RandomNumberGenerator.instance.GenerateRandomList(1, 80, Capacity);
+        selectedButton = Capacity;
         WinTableManager.instance.SetText(selectedButton);
         for (int i = 0; i < selectedNumbersList.Count; i++)
         {

@@ -21,7 +21,6 @@ public class PopUpManager : MonoBehaviour
         PopUpText.text = string.Empty;
         isPopupOpened = false;
         PopUpPanel.SetActive(false);
-        PopUpPanel.SetActive(false);
 
     }
 

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class Button_Controller : MonoBehaviour
 {
 
-    #region Varibales
+    #region Variables
     public int value;
     public bool isSelected;
 
@@ -69,8 +69,8 @@ public class Button_Controller : MonoBehaviour
 
     private void OnEnable()
     {
-        string[] s1 = transform.name.Split(new char[] {'_'});
-        value = int.Parse(s1[1]);
+        string[] names = transform.name.Split(new char[] {'_'});
+        value = int.Parse(names[1]);
     }
 
 }

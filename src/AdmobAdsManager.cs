@@ -5,10 +5,6 @@ public class AdmobAdsManager : MonoBehaviour
 {
     public static AdmobAdsManager instance;
 
-    public AdmobAdsManager()
-    {
-    }
-
     public void LoadInterstitialAds()
     {
         Admob.Instance().loadInterstitial();
@@ -28,7 +24,7 @@ public class AdmobAdsManager : MonoBehaviour
 
 	private void InitializeAdmob()
 	{
-        admob.Admob.Instance().initAdmob("ADMOB_AD_UNIT_ID_1", "ADMOB_AD_UNIT_ID_2");
+        Admob.Instance().initAdmob("ADMOB_AD_UNIT_ID_1", "ADMOB_AD_UNIT_ID_2");
     }
 
     void Awake()

@@ -8,7 +8,7 @@ using Xunit;
 // The engine's state is static, as the scripts' singletons are: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job of shared/JOBS.md run from the start through the host's scenes and typed commands.</summary>
+/// <summary>Each thing the game offers, run from the start through the host's scenes and typed commands.</summary>
 public class GameTests : IDisposable
 {
     readonly StringWriter log = new StringWriter();

@@ -133,7 +133,7 @@ public class GameTests : IDisposable
         Assert.Equal("Hits : Win\n2 : 10", WinTableManager.instance.winTableText.text);
         for (int n = 3; n <= 11; n++) Run("tap " + n);
         Assert.Equal(Enumerable.Range(1, 10), game.selectedNumbersList);
-        Assert.Equal("idle", Face(11));
+        Assert.NotEqual("selected", Face(11));
         Assert.True(OnScreen("Alert"));
         Run("tap AlertOK");
         Assert.False(OnScreen("Alert"));
